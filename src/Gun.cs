@@ -24,7 +24,7 @@ public class Gun : MonoBehaviour {
     public void AimAt(Vector3 target) {
 
         Vector3 relative = (target - transform.parent.position).normalized;
-        Quaternion rotation = Quaternion.LookRotation(target);
+        Quaternion rotation = Quaternion.LookRotation(relative);
 
         gameObject.transform.parent.transform.rotation = rotation;
         Debug.Log(target);

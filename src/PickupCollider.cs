@@ -2,9 +2,9 @@ using UnityEngine;
 
 public class PickupCollider : MonoBehaviour {
     /// <summary>
-    /// When called, stops this pickup colliding with other pickups and with enemies.
+    /// Stops this pickup colliding with other pickups and with enemies.
     /// </summary>
-    void OnEnterTrigger(Collider other) {
+    void OnTriggerEnter(Collider other) {
         if (other.gameObject.tag == "PickupCube" && gameObject.collider != other) {
             Physics.IgnoreCollision(gameObject.collider, other);
         } else if (other.gameObject.tag == "EnemyCube") {
