@@ -33,9 +33,10 @@ public static class Program {
         UiManagerScript menu = Object.FindObjectOfType<UiManagerScript>();
         switch (word[0]) {
             case "quit":
-                Host.quit = true;
                 if (menu != null) {
                     menu.QuitGame();
+                } else {
+                    Host.quit = true;
                 }
                 return true;
             case "start":
