@@ -73,7 +73,7 @@ public static class Program {
         string[] hud = { "gui_health", "gui_ammo", "gui_flowers", "gui_gameover" };
         Console.WriteLine("== {0}, time {1:F2} s", Host.scene, Time.time);
         Console.WriteLine(string.Join(" | ", hud.Select(GameObject.FindWithTag).Where(go => go != null).Select(go => go.GetComponent<Text>().text)));
-        Console.WriteLine(string.Join("  ", Host.objects.Where(go => go.tag != "Untagged" && !hud.Contains(go.tag))
+        Console.WriteLine(string.Join("  ", Host.objects.Where(go => go.tag != "Untagged")
             .Select(go => string.Format("{0} ({1:F1}, {2:F1})", go.tag, go.transform.position.x, go.transform.position.y))));
     }
 
