@@ -7,6 +7,8 @@ using UnityEngine.UI;
 using Object = UnityEngine.Object;
 
 public static class Program {
+    static readonly string[] hud = { "gui_health", "gui_ammo", "gui_flowers", "gui_gameover" };
+
     public static void Main() {
         Register();
         Host.Begin("menu");
@@ -70,7 +72,6 @@ public static class Program {
     }
 
     static void Print() {
-        string[] hud = { "gui_health", "gui_ammo", "gui_flowers", "gui_gameover" };
         Console.WriteLine("== {0}, time {1:F2} s", Host.scene, Time.time);
         Console.WriteLine(string.Join(" | ", hud.Select(GameObject.FindWithTag).Where(go => go != null).Select(go => go.GetComponent<Text>().text)));
         Console.WriteLine(string.Join("  ", Host.objects.Where(go => go.tag != "Untagged")
@@ -147,7 +148,7 @@ public static class Program {
         Make("Left", "Untagged", -120, -6, null);
         Make("Right", "Untagged", 150, -6, null);
         Make("StatsManager", "Untagged", 0, 0, null).AddComponent<StatsManager>();
-        foreach (string tag in new[] { "gui_health", "gui_ammo", "gui_flowers", "gui_gameover" }) {
+        foreach (string tag in hud) {
             Make(tag, tag, 0, 0, null).AddComponent<Text>();
         }
         SoundManager sounds = Make("SoundManager", "Untagged", 0, 0, null).AddComponent<SoundManager>();
