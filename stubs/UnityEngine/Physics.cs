@@ -35,16 +35,17 @@ namespace UnityEngine {
 
         internal void Fall() {
             Collider own = collider;
-            float bottom = transform.position.y - own.half.y;
+            Vector3 oh = own.half;
+            float bottom = transform.position.y - oh.y;
             velocity.y -= 9.81f * Time.deltaTime;
             Vector3 p = transform.position + velocity * Time.deltaTime;
             foreach (Collider c in Host.Live<Collider>()) {
-                Vector3 at = c.transform.position;
-                float top = at.y + c.half.y;
+                Vector3 at = c.transform.position, h = c.half;
+                float top = at.y + h.y;
                 if (!c.isTrigger && c.rigidbody == null && !Physics.ignored.Contains(Physics.Pair(own, c))
-                    && Math.Abs(at.x - p.x) < c.half.x + own.half.x && Math.Abs(at.z - p.z) < c.half.z + own.half.z
-                    && bottom >= top - 0.001f && p.y - own.half.y < top) {
-                    p.y = top + own.half.y;
+                    && Math.Abs(at.x - p.x) < h.x + oh.x && Math.Abs(at.z - p.z) < h.z + oh.z
+                    && bottom >= top - 0.001f && p.y - oh.y < top) {
+                    p.y = top + oh.y;
                     velocity.y = 0;
                 }
             }
