@@ -47,6 +47,7 @@ public class EnemyController : MonoBehaviour {
             gameObject.transform.eulerAngles = new Vector3(0,0,90);
             isInfluencedByFlower = true;
             CancelInvoke("FireSalvo");
+            CancelInvoke("FireProjectile");
             CombatSceneManager.getInstance().AddEnemyControllerInfluenced(this);
             enabled = false;
             return;

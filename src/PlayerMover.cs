@@ -96,8 +96,8 @@ public class PlayerMover : MonoBehaviour
             StatsManager.pickupHealth(other);
         }
 		
-		// Each enemy shot costs 5 health and is removed on contact.
-		if (other.gameObject.tag == "ProjectileEnemy") {
+		// Each enemy shot costs 5 health and is removed on contact, until the player is dead.
+		if (other.gameObject.tag == "ProjectileEnemy" && !StatsManager.playerIsDead()) {
 			StatsManager.takeDamage(gameObject);
             SoundManager.playSoundHurt();
             Destroy(other.gameObject);

@@ -32,7 +32,9 @@ public class SeedFoliage : MonoBehaviour {
             mousePos = Input.mousePosition;
 
             ray = camera.ScreenPointToRay(new Vector3(mousePos.x, mousePos.y, 0));
-            Physics.Raycast(ray, out hit);
+            if (!Physics.Raycast(ray, out hit)) {
+                return;
+            }
             hitPoint = hit.point;
 
             vecDist = new Vector2(playerPos.x - hitPoint.x, playerPos.y - hitPoint.y);

@@ -49,9 +49,9 @@ public class StatsManager : MonoBehaviour
         displayHealth();
         displayAmmo();
         displayFlowers();
-        // Compared with Time.time, which counts from application start. The int Range gives 10 to
-        // 19, excluding 20.
-        nextTimeForFlowers = UnityEngine.Random.Range(10, 20);
+        // Time.time counts from application start, so the first flower comes 10 to 19 s after this
+        // scene starts. The int Range excludes 20.
+        nextTimeForFlowers = Time.time + UnityEngine.Random.Range(10, 20);
     }
 
     // Update is called once per frame
@@ -135,7 +135,7 @@ public class StatsManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Health can drop below zero. At 5 damage from 100, the twentieth hit ends the game.
+    /// At 5 damage from 100, the twentieth hit ends the game.
     /// </summary>
     public static void takeDamage(GameObject playerObject) {
         health -= damageValue;

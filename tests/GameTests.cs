@@ -250,6 +250,9 @@ public class GameTests {
         Assert.Equal("Flowers: 0 ", Hud("gui_flowers"));
         Play("wait 600");
         Assert.Contains(Hud("gui_flowers"), new[] { "Flowers: 1 ", "Flowers: 2 " });
+        Host.Begin("menu");
+        Play("wait 1200", "start", "wait 539");
+        Assert.Equal("Flowers: 0 ", Hud("gui_flowers"));
     }
 
     [Fact]
@@ -260,9 +263,11 @@ public class GameTests {
             Play("wait 1");
         }
         Play("click 700 180");
+        Object.Destroy(GameObject.Find("Backdrop"));
+        Play("wait 1", "click 500 400");
         Assert.Equal(0, Count("FlowerCube"));
-        Play("click 460 180");
-        Assert.Equal(new Vector3(3, -6, 0).ToString(), GameObject.FindWithTag("FlowerCube").transform.position.ToString());
+        Play("click 460 175");
+        Assert.Equal(new Vector3(3, -6.25f, 0).ToString(), GameObject.FindWithTag("FlowerCube").transform.position.ToString());
         Assert.Equal(1, FlowerCollection.GetInstance().GetNumOfFlowers());
         Assert.Equal("Flowers: 0 ", Hud("gui_flowers"));
     }
