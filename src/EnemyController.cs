@@ -31,8 +31,6 @@ public class EnemyController : MonoBehaviour {
         gun = gameObject.GetComponentInChildren<Gun>();
         gunAiming = gameObject.GetComponentInChildren<GunAiming>();
 
-        GameObject sceneManager = GameObject.Find("SceneManager");
-        
         // Salvos start at once and repeat every shootingInterval seconds. FireSalvo skips when the
         // player is more than 10 units away.
         InvokeRepeating("FireSalvo", 0.0f, shootingInterval);

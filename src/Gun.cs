@@ -50,9 +50,7 @@ public class Gun : MonoBehaviour {
         } else {
             // Each player shot costs one ammo. With none left, the spawned projectile is destroyed
             // before it moves.
-            bool isVisible = StatsManager.useAmmo();
-
-            if (!isVisible) {
+            if (!StatsManager.useAmmo()) {
                 Destroy(firedProjectile);
                 return;
             }

@@ -144,8 +144,7 @@ public class StatsManager : MonoBehaviour
         // lose condition 
         if (health <= 0) {
             // Disabling the mover stops input and the upright reset, so the -90 tilt stays.
-            PlayerMover pm = (PlayerMover) playerObject.GetComponentInChildren<PlayerMover>();
-            pm.enabled = false;
+            playerObject.GetComponentInChildren<PlayerMover>().enabled = false;
             playerObject.transform.eulerAngles = new Vector3(0, 0, -90);
             CombatSceneManager.getInstance().onEnded();
             gameOver.text = "YOU HAVE FAILED!";
