@@ -36,10 +36,10 @@ public class GameManager : MonoBehaviour
 
     void Init()
     {
-        GameObject gameObject = new GameObject();
+        GameObject sceneManager = new GameObject();
 
         // The component is added by name, so renaming the class only fails at runtime.
-        gameObject.AddComponent("CombatSceneManager");
+        sceneManager.AddComponent("CombatSceneManager");
     }
 
     // Use this for initialization
